@@ -44,6 +44,9 @@ public class BeginScript : MonoBehaviour {
 		// only on the first visit. Later visits just disable its high score GUI.
 		if (ApplicationScript.GoogleGamesObj == null) {
       			ApplicationScript.GoogleGamesObj = Instantiate (GoogleGames) as GameObject;
+			// The store and its event handler are made once, with the games object.
+			com.soomla.unity.StoreController.Initialize(new RPCAssets());
+			new RPCStoreEventHandler();
   		}
 		else {
 			

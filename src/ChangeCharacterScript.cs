@@ -26,9 +26,9 @@ public class ChangeCharacterScript : MonoBehaviour {
 			bWhichChars[0] = true;
 			// Ownership is read once at Start, so purchases made while this scene is open are not
 			// shown until it reloads.
-			bWhichChars[1] = com.soomla.unity.StoreInventory.NonConsumableItemExists("com.software.alchemy.kitty.addiction.female.cat.noncons.freever");
-			bWhichChars[2] = com.soomla.unity.StoreInventory.NonConsumableItemExists("com.software.alchemy.kitty.addiction.tiger.cat.noncons.freever");
-			bWhichChars[3] = com.soomla.unity.StoreInventory.NonConsumableItemExists("com.software.alchemy.kitty.addiction.snow.leopard.cat.noncons.freever");
+			bWhichChars[1] = com.soomla.unity.StoreInventory.NonConsumableItemExists(RPCAssets.FEMALE_CAT_NONCONS_PRODUCT_ID);
+			bWhichChars[2] = com.soomla.unity.StoreInventory.NonConsumableItemExists(RPCAssets.TIGER_CAT_NONCONS_PRODUCT_ID);
+			bWhichChars[3] = com.soomla.unity.StoreInventory.NonConsumableItemExists(RPCAssets.SNOW_LEOPARD_CAT_NONCONS_PRODUCT_ID);
 
 		}
 		try{

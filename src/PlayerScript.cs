@@ -39,6 +39,8 @@ public class PlayerScript : MonoBehaviour {
 	
 	private int iNoOfBalloons;
 	
+	private int iMusicLevel;
+	
 	private CircleCollider2D balloonCollider;
 	
 	public GameObject Shield;
@@ -64,7 +66,8 @@ public class PlayerScript : MonoBehaviour {
 		// device is held in counts as neutral.
 		fStart = Input.acceleration.x;
 		
-		iCharacter = 1;
+		// The choice saved by ChangeCharacterScript, Hermies when there is none.
+		iCharacter = PlayerPrefs.GetInt("Player",1);
 		
 	}
 	
@@ -94,6 +97,7 @@ public class PlayerScript : MonoBehaviour {
 		}
 		
 		audio.volume = 1.0f;
+		hFxValue = GameSettings.GetSoundFxVolume();
 		
 		cam = Camera.main;
 		
@@ -109,7 +113,7 @@ public class PlayerScript : MonoBehaviour {
 		
 		ApplicationScript.bLevelComplete = false;
 		
-		if(!com.soomla.unity.StoreInventory.NonConsumableItemExists("com.software.alchemy..kitty.addiction.no.ads.noncons.freever")){
+		if(!com.soomla.unity.StoreInventory.NonConsumableItemExists(RPCAssets.NO_ADDS_NONCONS_PRODUCT_ID)){
 
 			if(!ApplicationScript.bAdShown){
 				ApplicationScript.AdMobObj = Instantiate(googleads) as GameObject;	
@@ -435,8 +439,10 @@ public class PlayerScript : MonoBehaviour {
 			ApplicationScript.AdMobObj.SendMessage("HideBanner");
 		}
 		
-		// Undoes the divide by 8 done in Complete, returning music to its level before the finish.
-		RPCMusicController.Instance.Volume = RPCMusicController.Instance.Volume * 8;
+		// Restores the music level that Complete lowered, if it lowered it.
+		if(iMusicLevel > 0){
+			RPCMusicController.Instance.Volume = iMusicLevel;
+		}
 		
 		Application.LoadLevel("BeginScene");
 	}
@@ -451,6 +457,7 @@ public class PlayerScript : MonoBehaviour {
 		
 		
 		if(RPCMusicController.Instance.IsPlaying()){
+			iMusicLevel = RPCMusicController.Instance.Volume;
 			RPCMusicController.Instance.Volume = RPCMusicController.Instance.Volume / 8;
 		}
 	

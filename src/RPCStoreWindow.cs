@@ -183,5 +183,6 @@ public class RPCStoreWindow : MonoBehaviour
 	
 	// Acts as a callback for when the user selects an item to view.
 	public void OnDisplayItemInformation (RPCAssets.VirtualItemID virtualItemID) {
+		currentlySelectedVirtualItem = RPCAssets.GetVirtualItemID (virtualItemID);
 	}
 }
