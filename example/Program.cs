@@ -126,7 +126,7 @@ public static class GameScenes
 		pss.scrollspeed = 1f;
 		pss.Group = Enumerable.Range(0, 3).Select(i => Child(pieces, "Piece" + i)).ToArray();
 		for (int i = 0; i < 3; i++)
-			pss.Group[i].transform.localPosition = new Vector3(0f, i * 10f, 1f);
+			pss.Group[i].transform.localPosition = new Vector3(0f, (2 - i) * 10f, 1f);
 		GameObject objs = Piece("BackgroundObject", new Vector3(0f, 8f, 1f), 0, typeof(SpriteRenderer));
 		ParallaxObjs po = objs.AddComponent<ParallaxObjs>();
 		po.scrollspeed = 1f;

@@ -81,8 +81,9 @@ public class MusicBox : MonoBehaviour {
 			}
 			
 			// The switch starts fade_time seconds before the end so the crossfade ends with the
-			// clip; a 180 s track with fade 1 switches at 179.
-			if (time >= total_time - fade_time) {
+			// clip; a 180 s track with fade 1 switches at 179. No new switch is asked for while a
+			// fade runs, or the requests pile up behind it.
+			if (!is_fading && time >= total_time - fade_time) {
 				if (Mode == PlayMode.Loop) {
 					// Loop mode restarts the same index, with a crossfade.
 					Track = index;

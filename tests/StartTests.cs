@@ -35,4 +35,17 @@ public class StartTests
 		Assert.Single(Host.Live<HighScoreScript>());
 		Assert.Single(Host.Live<RPCMusicController>());
 	}
+
+	[Fact]
+	public void SettingsCheckLeavesTheGameInactiveForAnyStringButTheKey()
+	{
+		Run.Begin();
+		BeginScript begin = Run.Find<BeginScript>();
+		begin.InitSettings("");
+		Host.Frames(1);
+		Assert.False(ApplicationScript.bActive);
+		begin.InitSettings("not the signature");
+		Host.Frames(1);
+		Assert.False(ApplicationScript.bActive);
+	}
 }

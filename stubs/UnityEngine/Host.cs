@@ -297,6 +297,9 @@ namespace Headless
 					continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					// Identity set at construction (Collider2D.id) stays the copy's own.
+					if (f.IsInitOnly)
+						continue;
 					object value = f.GetValue(from);
 					Object o = value as Object;
 					Array array = value as Array;
