@@ -59,7 +59,7 @@ public class RunTests : IDisposable
 		return go;
 	}
 
-	/// <summary>Balls touched one at a time, a frame apart (copies of one prefab share a collider id in the stand-in).</summary>
+	/// <summary>Balls touched one at a time, a frame apart.</summary>
 	void Collect(int balls)
 	{
 		for (int i = 0; i < balls; i++)
