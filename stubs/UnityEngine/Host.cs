@@ -55,7 +55,7 @@ namespace Headless
 			frame = 0;
 			Time.time = 0f;
 			Input.acceleration = Vector3.zero;
-			Input.touchCount = 0;
+			Input.touches = new Touch[0];
 			Physics2D.Reset();
 			Lines.Clear();
 			LastGui = new List<GuiRecord>();
@@ -111,7 +111,6 @@ namespace Headless
 		/// <summary>One touch moved by (dx, dy) for one frame.</summary>
 		public static void Drag(float dx, float dy)
 		{
-			Input.touchCount = 1;
 			Input.touches = new Touch[] { new Touch(TouchPhase.Moved, new Vector2(dx, dy)) };
 			Step();
 		}
@@ -146,7 +145,6 @@ namespace Headless
 			GUI.BeginPass();
 			Dispatch("OnGUI");
 			LastGui = GUI.EndPass();
-			Input.touchCount = 0;
 			Input.touches = new Touch[0];
 			ProcessDestroys();
 			if (pendingScene != null)

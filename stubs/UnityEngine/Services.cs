@@ -47,7 +47,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Vector3 acceleration { get; internal set; }
-		public static int touchCount { get; internal set; }
+		public static int touchCount { get { return touches.Length; } }
 		public static Touch[] touches { get; internal set; } = new Touch[0];
 
 		public static void ResetInputAxes() { }
