@@ -867,10 +867,10 @@ public class GameSettings : MonoBehaviour {
         try
         {
             // The stored value is an integer on a 0 to 100 scale, and GetMusicVolume divides it by
-            // 100. Convert.ToInt16 rounds to the nearest whole number with halves going to even,
-            // so a 0 to 1 value such as 0.5 is stored as 0. Values outside the Int16 range throw
+            // 100, so the 0 to 1 value is scaled by 100 first; Convert.ToInt16 rounds to the nearest
+            // whole number with halves going to even. Values outside the Int16 range throw
             // OverflowException, which this catch does not take.
-            PlayerPrefs.SetInt("MU", System.Convert.ToInt16(val));
+            PlayerPrefs.SetInt("MU", System.Convert.ToInt16(val * 100));
             PlayerPrefs.Save();
         }
         catch (PlayerPrefsException pe)
@@ -899,7 +899,7 @@ public class GameSettings : MonoBehaviour {
         try
         {
             // Same 0 to 100 integer scale and rounding as SetMusicVolume.
-            PlayerPrefs.SetInt("FX", System.Convert.ToInt16(val));
+            PlayerPrefs.SetInt("FX", System.Convert.ToInt16(val * 100));
             PlayerPrefs.Save();
         }
         catch (PlayerPrefsException pe)

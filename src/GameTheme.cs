@@ -32,7 +32,7 @@ public class GameTheme : MonoBehaviour {
         // Enum position is stored: Easy 0, Hard 1, Difficult 2. Keep the enum order stable for
         // saved data.
         themeDifficulty = (int)difficulty;
-        enabled = true;
+        isEnabled = true;
         theName = string.Empty;
         completed = false;
         starsPossible = 100;

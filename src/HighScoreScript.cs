@@ -20,6 +20,7 @@ public class HighScoreScript : MonoBehaviour
     public Font fnt;
 
     int iRetry;
+    int iPostRetry;
     int iOne;
     public bool bShowUI;
     bool bAttemptLogin;
@@ -58,6 +59,7 @@ public class HighScoreScript : MonoBehaviour
         bLogOff = false;
         if (!Social.localUser.authenticated)
         {
+            bAttemptLogin = true;
             Social.localUser.Authenticate(Login);
         }
 
@@ -131,16 +133,26 @@ public class HighScoreScript : MonoBehaviour
     {
         if (bResult)
         {
-            // Cleared only on success, so the same score is not posted twice.
+            // Cleared on success, so the same score is not posted twice.
             ApplicationScript.lScore = 0L;
+            iPostRetry = 0;
         }
         else
         {
             // A failed post re-runs UpdateScores, which resends both the score and the achievement
-            // progress.
+            // progress, at most three times; then the score is dropped so the menu works again.
             if (!bResult && ApplicationScript.lScore > 0)
             {
-                UpdateScores();
+                if (iPostRetry < 3)
+                {
+                    iPostRetry++;
+                    UpdateScores();
+                }
+                else
+                {
+                    iPostRetry = 0;
+                    ApplicationScript.lScore = 0L;
+                }
             }
         }
     }

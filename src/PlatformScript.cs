@@ -22,9 +22,8 @@ public class PlatformScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void FixedUpdate () {
-		// Runs in FixedUpdate but uses smoothDeltaTime. The drop per step is smoothDeltaTime ×
-		// scrollspeed².
-		fPos = Time.smoothDeltaTime * scrollspeed;
+		// Runs in FixedUpdate; the drop per step is fixedDeltaTime × scrollspeed².
+		fPos = Time.fixedDeltaTime * scrollspeed;
 		if (transform.localPosition.y > -6)
 		{
 			transform.localPosition	= Vector3.MoveTowards(transform.localPosition,

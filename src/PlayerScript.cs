@@ -131,9 +131,9 @@ public class PlayerScript : MonoBehaviour {
 		float dir = Input.acceleration.x;
 
 		if(!bFinish){
-			// Horizontal force is (tilt - baseline) * 300 * frame time; e.g. an offset of 0.2 at
+			// Horizontal force is (tilt - baseline) * 300 * fixed step; e.g. an offset of 0.2 at
 			// 0.02 s gives 1.2. The y component is the current local y, not a tilt value.
-			Vector2 moveMotion = new Vector2((dir - fStart) * 300.0f * Time.smoothDeltaTime, transform.localPosition.y);
+			Vector2 moveMotion = new Vector2((dir - fStart) * 300.0f * Time.fixedDeltaTime, transform.localPosition.y);
 		
 			rigidbody2D.AddForce(moveMotion);
 		}
@@ -189,7 +189,7 @@ public class PlayerScript : MonoBehaviour {
 		// The grace period only counts down while in state 0; once it reaches zero the faded
 		// colours are restored and layers 0 and 8 collide again unless the shield is up.
 		if(iState == 0 && fRespawnStart > 0.0f){
-				fRespawnStart -= Time.smoothDeltaTime;
+				fRespawnStart -= Time.fixedDeltaTime;
 		}
 		else if(fRespawnStart <= 0.0f){
 			
@@ -419,7 +419,7 @@ public class PlayerScript : MonoBehaviour {
 			
 			if(cam != null){
 				Vector3 fromPos = cam.WorldToScreenPoint(flash[0].transform.position);
-				GUI.Label(new Rect(fromPos.x,fromPos.y,2.0f,2.0f),  ((((int)fPowerUpTimer))).ToString(), style);
+				GUI.Label(new Rect(fromPos.x,Screen.height - fromPos.y,2.0f,2.0f),  ((((int)fPowerUpTimer))).ToString(), style);
 			}
 		}
 	}

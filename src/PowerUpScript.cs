@@ -46,10 +46,10 @@ public class PowerUpScript : MonoBehaviour {
 			fTime = 0.0f;
 		}
 		
-		fTime += Time.smoothDeltaTime;
-		// Per-step movement is frame time * speed * speed, so the fall rate grows with the square
+		fTime += Time.fixedDeltaTime;
+		// Per-step movement is fixed step * speed * speed, so the fall rate grows with the square
 		// of scrollspeed.
-		fPos = Time.smoothDeltaTime * scrollspeed;
+		fPos = Time.fixedDeltaTime * scrollspeed;
 		
 		// Below -6 or once the level is complete, the power-up asks the creator object to remove
 		// it.

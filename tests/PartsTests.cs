@@ -113,6 +113,10 @@ public class PartsTests
 		PlayerPrefs.SetInt("FX", 80);
 		Assert.Equal(0.3f, GameSettings.GetMusicVolume(), 5);
 		Assert.Equal(0.8f, GameSettings.GetSoundFxVolume(), 5);
+		GameSettings.SetMusicVolume(0.25f);
+		GameSettings.SetSoundFxVolume(0.7f);
+		Assert.Equal(0.25f, GameSettings.GetMusicVolume(), 5);
+		Assert.Equal(0.7f, GameSettings.GetSoundFxVolume(), 5);
 
 		Assert.Equal(0.5f, GameSettings.GetXScalingRatio());
 		Assert.Equal(0.5f, GameSettings.GetYScalingRatio());

@@ -10,12 +10,13 @@ using Xunit;
 /// <summary>A run in GameScene: steering, hits, power-ups, balls, game over, the finish, difficulty and adverts.</summary>
 public class RunTests : IDisposable
 {
-	/// <summary>Stands in for the games services while a test runs, keeping every report in order.</summary>
+	/// <summary>Stands in for the games services while a test runs, keeping every report in order; the first Fails score posts fail.</summary>
 	class Board : ISocialPlatform
 	{
 		public readonly List<string> Calls = new List<string>();
+		public int Fails;
 		public ILocalUser localUser { get { return PlayGamesPlatform.Instance.localUser; } }
-		public void ReportScore(long score, string board, Action<bool> done) { Calls.Add(board + "=" + score); done(true); }
+		public void ReportScore(long score, string board, Action<bool> done) { Calls.Add(board + "=" + score); done(--Fails < 0); }
 		public void ReportProgress(string id, double progress, Action<bool> done) { Calls.Add(id); done(true); }
 	}
 
@@ -210,6 +211,20 @@ public class RunTests : IDisposable
 		Assert.Equal("BeginScene", Host.CurrentScene);
 		Assert.Equal(new[] { "LEADERBOARD_ID_1=284", "ACHIEVEMENT_ID_1", "ACHIEVEMENT_ID_2" }, board.Calls);
 		Assert.Equal(volume, RPCMusicController.Instance.Volume);
+	}
+
+	[Fact]
+	public void AScorePostThatKeepsFailingIsRetriedThreeTimesThenDroppedSoTheMenuWorksAgain()
+	{
+		Play();
+		board.Fails = 10;
+		ps.fDistanceTravelled = 3.47f;
+		ApplicationScript.iLivesLeft = 0;
+		Host.Frames(420);
+		Assert.Equal("BeginScene", Host.CurrentScene);
+		Assert.Equal(Enumerable.Repeat("LEADERBOARD_ID_1=34", 4), board.Calls);
+		Run.Click(1180, 500);
+		Assert.Equal("GameSettings", Host.CurrentScene);
 	}
 
 	[Theory]
