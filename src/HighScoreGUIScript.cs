@@ -39,7 +39,7 @@ public class HighScoreGUIScript : MonoBehaviour
             new Vector3(ratiox, ratioy, 1)
             );
         GUI.matrix = guiMatrix;
-        GUI.DrawTexture(new Rect((0), (0), 1280, 800), scoresachievements, ScaleMode.ScaleToFit, true, 1.6f);
+        GUI.DrawTexture(new Rect(0, 0, 1280, 800), scoresachievements, ScaleMode.ScaleToFit, true, 1.6f);
 
         GUIStyle customGUIStyle = new GUIStyle();
         customGUIStyle.font = fnt;
@@ -50,23 +50,23 @@ public class HighScoreGUIScript : MonoBehaviour
 
         // Sent to GoogleGamesObj and its parents, and one of them needs a method with this name,
         // as HighScoreScript has.
-        if (GUI.Button(new Rect((300), (200), 320, 320), highscorestexture))
+        if (GUI.Button(new Rect(300, 200, 320, 320), highscorestexture))
             ApplicationScript.GoogleGamesObj.SendMessageUpwards("ShowLeaderboard");
 
         // Drawn over the button's rectangle so the caption sits at the bottom centre of the
         // button.
-        GUI.Label(new Rect((300), (200), 320, 320), "High Scores", customGUIStyle);
+        GUI.Label(new Rect(300, 200, 320, 320), "High Scores", customGUIStyle);
 
-        if (GUI.Button(new Rect((660), (200), 320, 320), achievementstexture))
+        if (GUI.Button(new Rect(660, 200, 320, 320), achievementstexture))
             ApplicationScript.GoogleGamesObj.SendMessageUpwards("ShowAchievements");
 
-        GUI.Label(new Rect((660), (200), 320, 320), "Achievements", customGUIStyle);
+        GUI.Label(new Rect(660, 200, 320, 320), "Achievements", customGUIStyle);
 
         // The scene name must be in the build settings for this load to work.
-        if (GUI.Button(new Rect((930), (640), 120, 120), backbuttontexture))
+        if (GUI.Button(new Rect(930, 640, 120, 120), backbuttontexture))
             Application.LoadLevel("BeginScene");
 
         customGUIStyle.fontSize = 60;
-        GUI.Label(new Rect((440), (90), 100, 50), "Kitty Addiction High Scores\n & Achievements", customGUIStyle);
+        GUI.Label(new Rect(440, 90, 100, 50), "Kitty Addiction High Scores\n & Achievements", customGUIStyle);
     }
 }

@@ -370,7 +370,7 @@ public class PlayerScript : MonoBehaviour {
 		GUI.Label(new Rect(Screen.width * 0.14f,10,200,30),  "Balls Collected : " + iBallCount, style);
 		
 		style.fontSize = 15;
-		GUI.Label(new Rect(Screen.width * 0.14f,30,200,30),  "Exit Distance : " + (((fDistanceToFinish - fDistanceTravelled) + 0.1f).ToString("F2")) + " kms", style);
+		GUI.Label(new Rect(Screen.width * 0.14f,30,200,30),  "Exit Distance : " + (fDistanceToFinish - fDistanceTravelled + 0.1f).ToString("F2") + " kms", style);
 		
 		style.fontSize = 20;
 		if(ApplicationScript.iLivesLeft > 0 ){
@@ -419,7 +419,7 @@ public class PlayerScript : MonoBehaviour {
 			
 			if(cam != null){
 				Vector3 fromPos = cam.WorldToScreenPoint(flash[0].transform.position);
-				GUI.Label(new Rect(fromPos.x,Screen.height - fromPos.y,2.0f,2.0f),  ((((int)fPowerUpTimer))).ToString(), style);
+				GUI.Label(new Rect(fromPos.x,Screen.height - fromPos.y,2.0f,2.0f),  ((int)fPowerUpTimer).ToString(), style);
 			}
 		}
 	}
@@ -428,7 +428,7 @@ public class PlayerScript : MonoBehaviour {
 		if(ApplicationScript.bLoggedIn){
 			// Score is balls plus ten times distance, truncated; e.g. 12 balls and 3.47 distance
 			// gives 12 + 34 = 46.
-			long sData = (long)iBallCount + (long)((int)(10.0f*fDistanceTravelled));
+			long sData = iBallCount + (int)(10.0f*fDistanceTravelled);
 			ApplicationScript.lScore = sData; 
 			ApplicationScript.iBalls = iBallCount;
 			if(ApplicationScript.GoogleGamesObj != null){
